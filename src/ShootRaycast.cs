@@ -51,11 +51,7 @@ public class ShootRaycast : MonoBehaviour
     public RCC_WheelCollider skidmarks;
 
     private Vector3 dir;
-    /// <summary>
-    /// This diagonal of local forward and right has length about 0.71. The Ray normalizes it, but
-    /// the debug line drawn with it is shorter than range.
-    /// </summary>
-    private Vector3 left = new Vector3(0.5f, 0f, 0.5f);
+    private Vector3 left = new Vector3(-1f, 0f, 0f);
     private Vector3 down = new Vector3(0f, -1f, 0f);
 
     [Header("No of Rays")]

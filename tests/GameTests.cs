@@ -156,6 +156,9 @@ public class GameTests
         ShootRaycast rays = level.Tractor.GetComponent<ShootRaycast>();
         rays.rayElements = new[] { rays.rayElements[0], new ray { range = 10, originObject = level.Tractor.transform, DirectionOfRaycast = direction.right, layerMask = 1 << 8 } };
         Assert.False(Play(level, "wait 0.02").Button.activeSelf);
+        rays.rayElements[1].DirectionOfRaycast = direction.left;
+        level.Hitch.transform.position = level.Tractor.transform.position + new Vector3(-5, 0, 0);
+        Assert.True(Play(level, "wait 0.02").Button.activeSelf);
     }
 
     [Fact]
