@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -18,14 +17,12 @@ public class CollisionDetection : MonoBehaviour
     public bool sprinklerConnected;
 
     public string tag;
-    string objectName;
+    string objectTag;
 
-    private static Dictionary<string, int> hu;
     // Start is called before the first frame update
     void Start()
     {
-        // objectName holds this object's tag, not its name, and the switch below matches on it.
-        objectName = this.gameObject.tag;
+        objectTag = this.gameObject.tag;
 
         if (GameManager.Instance.CurrentLevel == 1)
         {
@@ -60,13 +57,9 @@ public class CollisionDetection : MonoBehaviour
     }
     public void OnTriggerEnter(Collider player)//collider for landmover and trolley
     {
-        // size is all zeros, so the offsets below are the constants alone, e.g. y = -1.11111 and z
-        // = -3.8.
-        Vector3 size = new Vector3(0, 0, 0);
-
         if (player.CompareTag(tag))
         {
-            switch (objectName)
+            switch (objectTag)
             {
                 case "collidersprinkler":
                     if (GameManager.Instance.CurrentLevel == 3 || GameManager.Instance.CurrentLevel == 6)
@@ -75,7 +68,7 @@ public class CollisionDetection : MonoBehaviour
                         // rotation set next are relative to that parent.
                         child.transform.parent = parent.transform;
 
-                        child.transform.localPosition = new Vector3(0f, size.y-1.11111f, size.z - 3.8f);
+                        child.transform.localPosition = new Vector3(0f, -1.11111f, -3.8f);
                         child.transform.localRotation = Quaternion.identity;
 
                         sprinklerConnected = true;
@@ -91,7 +84,7 @@ public class CollisionDetection : MonoBehaviour
                     {
                         child.transform.parent = parent.transform;
 
-                        child.transform.localPosition = new Vector3(0f, size.y - 0.622f, size.z - 4.0f);
+                        child.transform.localPosition = new Vector3(0f, -0.622f, -4.0f);
                         child.transform.localRotation = Quaternion.identity;
 
                         landmoverConnected = true;
