@@ -64,25 +64,25 @@ public class ShootRaycast : MonoBehaviour
     /// <summary>
     /// Turns the ray's enum setting into a world-space direction taken from the origin transform.
     /// </summary>
-    Vector3 directionSwitch(int i, Transform orgy)
+    Vector3 directionSwitch(int i, Transform originObject)
     {
 
         switch (rayElements[i].DirectionOfRaycast)
         {
             case direction.forward:
-                dir = orgy.forward;
+                dir = originObject.forward;
                 break;
 
             case direction.right:
-                dir = orgy.right;
+                dir = originObject.right;
                 break;
 
             case direction.down:
-                dir = orgy.TransformDirection(down);
+                dir = originObject.TransformDirection(down);
                 break;
 
             case direction.left:
-                dir = orgy.TransformDirection(left);
+                dir = originObject.TransformDirection(left);
                 break;
         }
 
@@ -100,7 +100,7 @@ public class ShootRaycast : MonoBehaviour
             RaycastHit hit;
             Ray ray = new Ray(origin, directionSwitch(i, rayElements[i].originObject));
 
-            Debug.DrawRay(rayElements[i].originObject.position, (float)rayElements[i].range * directionSwitch(i, rayElements[i].originObject), Color.white);
+            Debug.DrawRay(rayElements[i].originObject.position, rayElements[i].range * directionSwitch(i, rayElements[i].originObject), Color.white);
 
             if (Physics.Raycast(ray, out hit, rayElements[i].range, rayElements[i].layerMask))
             {
